@@ -60,7 +60,7 @@ namespace DEVSsharp
 
         //vreme poslednjeg rasporedjivanja i vreme sledeceg dogadjaja
         internal double tL;
-        internal double tN = double.MaxValue;
+        internal double tN;
 
         //vreme proteklo od poslednjeg rasporedjivanja
         public double TimeElapsed

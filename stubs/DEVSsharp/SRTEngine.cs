@@ -143,8 +143,14 @@ namespace DEVSsharp
             a.delta_y(ref y);
             Rasporedi(a);
             if (y.port != null)
-                foreach (Port p in y.port.veze)
-                    Dostavi(p, y.value);
+                Razvedi(y.port, y.value);
+        }
+
+        //vrednost sa porta ide na sve portove povezane sa njim
+        private void Razvedi(Port p, object value)
+        {
+            foreach (Port d in p.veze)
+                Dostavi(d, value);
         }
 
         //vrednost na portu atomskog modela ide u njegov delta_x, a na portu spojenog modela dalje po vezama
@@ -157,8 +163,7 @@ namespace DEVSsharp
                     Rasporedi(a);
             }
             else
-                foreach (Port d in p.veze)
-                    Dostavi(d, value);
+                Razvedi(p, value);
         }
 
         private void Usidri()
