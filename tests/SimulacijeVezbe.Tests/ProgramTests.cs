@@ -18,7 +18,7 @@ namespace SimulacijeVezbe.Tests
     public class ProgramTests
     {
         //pokrece Program.Main sa datim ulazom u privremenom folderu; vraca ispis i redove CSV-a
-        static (string ispis, List<string[]> redovi) Pokreni(TextReader ulaz, Action<Func<List<string[]>>, Func<string>> tok = null)
+        static (string ispis, List<string[]> redovi) Pokreni(TextReader ulaz, Action<Func<string>> tok = null)
         {
             string stari = Directory.GetCurrentDirectory();
             Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
@@ -30,7 +30,7 @@ namespace SimulacijeVezbe.Tests
             {
                 Thread nit = new Thread(() => typeof(Program).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }));
                 nit.Start();
-                tok?.Invoke(Redovi, () => { lock (Console.Out) return ispis.ToString(); });
+                tok?.Invoke(() => { lock (Console.Out) return ispis.ToString(); });
                 Assert.True(nit.Join(TimeSpan.FromSeconds(60)));
                 return (ispis.ToString(), Redovi());
             }
@@ -147,7 +147,7 @@ namespace SimulacijeVezbe.Tests
         {
             UlazPoRedovima ulaz = new UlazPoRedovima();
             int posle = 0;
-            var (ispis, redovi) = Pokreni(ulaz, (csv, izlaz) =>
+            var (ispis, redovi) = Pokreni(ulaz, izlaz =>
             {
                 void Cekaj(Func<bool> uslov)
                 {
@@ -158,13 +158,17 @@ namespace SimulacijeVezbe.Tests
                 foreach (string s in new[] { "scale", "0", "step", "run" })
                     ulaz.redovi.Add(s);
                 //sa skalom 0 run brzo prelazi 50 s simulacije
-                Cekaj(() => csv().Count > 3 && Broj(csv()[^2], 0) > 50);
+                Cekaj(() =>
+                {
+                    List<string[]> r = Redovi();
+                    return r.Count > 3 && Broj(r[^2], 0) > 50;
+                });
                 foreach (string s in new[] { "i", "k", "40 40 -3 -4" })
                     ulaz.redovi.Add(s);
-                Cekaj(() => PolozajiKomete(csv()).Count > 0);
+                Cekaj(() => PolozajiKomete(Redovi()).Count > 0);
                 ulaz.redovi.Add("p");
                 Cekaj(() => izlaz().Contains("Paused at time"));
-                posle = csv().Count;
+                posle = Redovi().Count;
                 ulaz.redovi.Add("nesto");
                 ulaz.redovi.CompleteAdding();
             });
