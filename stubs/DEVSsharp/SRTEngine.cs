@@ -135,6 +135,16 @@ namespace DEVSsharp
             return s;
         }
 
+        //sledeci model, ili null uz poruku ako mu je dogadjaj posle kraja simulacije
+        private Atomic SledeciPreKraja()
+        {
+            Atomic a = Sledeci();
+            if (a.tN <= endingTime)
+                return a;
+            Console.WriteLine("Ending time " + endingTime + " reached");
+            return null;
+        }
+
         //unutrasnji dogadjaj
         private void Okini(Atomic a)
         {
@@ -193,10 +203,8 @@ namespace DEVSsharp
             }
             lock (brava)
             {
-                Atomic a = Sledeci();
-                if (a.tN > endingTime)
-                    Console.WriteLine("Ending time " + endingTime + " reached");
-                else
+                Atomic a = SledeciPreKraja();
+                if (a != null)
                 {
                     if (skala > 0)
                         Thread.Sleep(TimeSpan.FromSeconds((a.tN - Devs.TimeCurrent) / skala));
@@ -218,10 +226,9 @@ namespace DEVSsharp
                 {
                     if (!radi)
                         return;
-                    Atomic a = Sledeci();
-                    if (a.tN > endingTime)
+                    Atomic a = SledeciPreKraja();
+                    if (a == null)
                     {
-                        Console.WriteLine("Ending time " + endingTime + " reached");
                         radi = false;
                         return;
                     }
