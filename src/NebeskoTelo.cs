@@ -46,7 +46,8 @@ namespace SimulacijeVezbe
 
         /// <summary>
         /// Catches up the arc length travelled since the last event with the old centre, then
-        /// switches to the new centre. Swapping the order would rotate around the wrong point.
+        /// moves with the centre to the new one, so the radius stays the same. Swapping the order
+        /// would rotate around the wrong point.
         /// </summary>
         public override bool delta_x(PortValue x)
         {
@@ -62,6 +63,8 @@ namespace SimulacijeVezbe
                 double phi = om * base.TimeElapsed;         //rac. pomeraj
                 move(phi);          //pomeri telo za razrec
 
+                //pomeri telo zajedno sa centrom
+                pozicija = pozicija + ((Vector2D)x.value - centar);
                 this.centar = (Vector2D)x.value;
 
                 return true;        

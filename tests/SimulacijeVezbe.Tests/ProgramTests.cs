@@ -78,14 +78,20 @@ namespace SimulacijeVezbe.Tests
         [Fact]
         public void Planete_SunceStojiZemljaKruziOkoSuncaAMesecPratiZemlju()
         {
-            var (_, redovi) = Pokreni("", 1000);
+            var (_, redovi) = Pokreni("", 1500);
 
             Assert.Equal("0,0,0,30,0,35,0,0,0", string.Join(",", redovi[1]));
+            string[] pre = redovi[1];
             foreach (string[] r in redovi.Skip(1))
             {
                 Assert.Equal(("0", "0"), (r[1], r[2]));
                 Assert.Equal(30, Math.Sqrt(Broj(r, 3) * Broj(r, 3) + Broj(r, 4) * Broj(r, 4)), 6);
-                Assert.InRange(Math.Sqrt(Math.Pow(Broj(r, 5) - Broj(r, 3), 2) + Math.Pow(Broj(r, 6) - Broj(r, 4), 2)), 1, 6);
+                double mesec = Math.Sqrt(Math.Pow(Broj(r, 5) - Broj(r, 3), 2) + Math.Pow(Broj(r, 6) - Broj(r, 4), 2));
+                Assert.InRange(mesec, 1, 6);
+                //u redu gde se mesec pomerio on je tacno 5 od zemlje koju prati
+                if ((r[5], r[6]) != (pre[5], pre[6]))
+                    Assert.Equal(5, mesec, 6);
+                pre = r;
             }
             //za pola periode (5 s) zemlja stize na suprotnu stranu
             string[] pola = redovi.Skip(1).First(r => Broj(r, 0) >= 5);
