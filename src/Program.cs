@@ -19,8 +19,8 @@ namespace SimulacijeVezbe
 
         /// <summary>
         /// Called by the engine for console input. A line starting with 'k' is followed by a line
-        /// of four integers separated by single spaces: x, y, vx, vy. Any other line produces an
-        /// empty input.
+        /// of four integers separated by single spaces: x, y, vx, vy. Any other line, or a
+        /// following line that is not four integers, produces an empty input.
         /// </summary>
         static PortValue InputFunction(Devs model)
         {
@@ -33,12 +33,18 @@ namespace SimulacijeVezbe
             if (ch == 'k')          //unesen je nov model komete
             {
                 //citanje novih parametara kometa
-                string[] str = Console.ReadLine().Split(' ');
+                string[] str = (Console.ReadLine() ?? "").Split(' ');
+                int x, y, vx, vy;
+
+                //red koji nema cetiri cela broja ne dira nijedan model
+                if (str.Length < 4 || !int.TryParse(str[0], out x) || !int.TryParse(str[1], out y)
+                    || !int.TryParse(str[2], out vx) || !int.TryParse(str[3], out vy))
+                    return new PortValue(null, null);
 
                 List<Vector2D> lst = new List<Vector2D>();
 
-                lst.Add(new Vector2D(int.Parse(str[0]), int.Parse(str[1])));    //pocetna pozicija
-                lst.Add(new Vector2D(int.Parse(str[2]), int.Parse(str[3])));    //pocetna brzina
+                lst.Add(new Vector2D(x, y));    //pocetna pozicija
+                lst.Add(new Vector2D(vx, vy));    //pocetna brzina
 
                 //vrati struct sa informacijama za pocetne parametre
                 return new PortValue(cast.input, lst);
