@@ -40,10 +40,11 @@ namespace SimulacijeVezbe.Tests
             }
         }
 
+        //samo zavrseni redovi; dok run pise, poslednji red moze biti upisan do pola
         static List<string[]> Redovi()
         {
             using (StreamReader r = new StreamReader(new FileStream("nebeska-tela.csv", FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-                return r.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split(',')).ToList();
+                return r.ReadToEnd().Split('\n').SkipLast(1).Select(l => l.Split(',')).ToList();
         }
 
         static (string ispis, List<string[]> redovi) Pokreni(string komande, int koraka)
