@@ -167,6 +167,8 @@ namespace SimulacijeVezbe.Tests
                 //sa skalom 0 run brzo prelazi 50 s simulacije
                 Cekaj(() =>
                 {
+                    if (!File.Exists("nebeska-tela.csv"))
+                        return false;
                     List<string[]> r = Redovi();
                     return r.Count > 3 && Broj(r[^2], 0) > 50;
                 });
