@@ -37,7 +37,7 @@ namespace SimulacijeVezbe
         /// Holds a leading comma plus the message, so the line gets one extra column only on the
         /// row where a collision happens.
         /// </summary>
-        private string sudarTeskt;             //tekst o sudaru; ako je prazan nema sudara
+        private string sudarTekst;             //tekst o sudaru; ako je prazan nema sudara
 
         public Writer(string name, TimeUnit tu, string fileName) : base(name, tu)
         {
@@ -54,7 +54,7 @@ namespace SimulacijeVezbe
             input_kometa = (InputPort)AddIP("input_kometa");
             input_sudar = (InputPort)AddIP("input_sudar");
 
-            sudarTeskt = "";
+            sudarTekst = "";
 
             this.init();
         }
@@ -93,7 +93,7 @@ namespace SimulacijeVezbe
             //detekcija
             else if (x.port == input_sudar)
             {
-                sudarTeskt = "," + x.value;
+                sudarTekst = "," + x.value;
 
                 //nakon sudara kometa se upisuje u (0,0)
                 kometa.X = 0;
@@ -124,7 +124,7 @@ namespace SimulacijeVezbe
             s = s + "," + mesec.X + "," + mesec.Y
                 + "," + kometa.X + "," + kometa.Y;
 
-            s += sudarTeskt;
+            s += sudarTekst;
             //upisuj u fajl
             writer.WriteLine(s);
             // The line is flushed at once so the file stays complete even if the console run is
@@ -133,7 +133,7 @@ namespace SimulacijeVezbe
             //javi da nema promena
             flag = false;
             // The message is cleared after one row so it does not appear on later rows.
-            sudarTeskt = "";
+            sudarTekst = "";
 
         }
 
