@@ -57,11 +57,11 @@ namespace SimulacijeVezbe
                 //azuriraj parametre
                 //azuriraj polozaj tela u odnosu na drugo telo
                 double r = (pozicija - centar).Intensity();
-                // Despite its name, om is a linear speed of circumference over period. For r=30
-                // and Trev=10 that gives 18.84 units per second.
-                double om = 2d * r * PI / Trev;             //rac. brzinu kretanja po orbiti
-                double phi = om * base.TimeElapsed;         //rac. pomeraj
-                move(phi);          //pomeri telo za razrec
+                // A linear speed, circumference over period. For r=30 and Trev=10 that gives 18.84
+                // units per second.
+                double brzina = 2d * r * PI / Trev;             //rac. brzinu kretanja po orbiti
+                double pomeraj = brzina * base.TimeElapsed;         //rac. pomeraj
+                move(pomeraj);          //pomeri telo za razrec
 
                 //pomeri telo zajedno sa centrom
                 pozicija = pozicija + ((Vector2D)x.value - centar);
@@ -104,9 +104,9 @@ namespace SimulacijeVezbe
             {
                 //izracunavanje brzine kretanja po orbiti
                 double r = (pozicija - centar).Intensity();
-                double om = 2d * r * PI / Trev;
+                double brzina = 2d * r * PI / Trev;
                 //sracunaj novu vrednost isceka kako bi se pozvao delta_y
-                return eps/om;    
+                return eps/brzina;    
             }
         }
 
