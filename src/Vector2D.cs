@@ -85,7 +85,7 @@ namespace SimulacijeVezbe
         public void Rotate(double phi)
         {
             double x1 = x * Math.Cos(phi) - y * Math.Sin(phi);
-            double y1 = 1 * x * Math.Sin(phi) + y * Math.Cos(phi);
+            double y1 = x * Math.Sin(phi) + y * Math.Cos(phi);
             x = x1;
             y = y1;
         }
