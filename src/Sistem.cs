@@ -8,18 +8,17 @@ namespace SimulacijeVezbe
         public Sistem(string name) : base(name)
         {
             //dimenzije orbita
-            Vector2D Msun = new Vector2D(0, 0);
-            // Positions, not orbit sizes: the earth starts 30 units from the sun and the moon 5
-            // units from the earth.
-            Vector2D Mzem = new Vector2D(30, 0);
-            Vector2D Mmese = new Vector2D(35, 0);
+            Vector2D pozicijaSunca = new Vector2D(0, 0);
+            // The earth starts 30 units from the sun and the moon 5 units from the earth.
+            Vector2D pozicijaZemlje = new Vector2D(30, 0);
+            Vector2D pozicijaMeseca = new Vector2D(35, 0);
 
             //početne dimenzije planeta i polozaji
-            NebeskoTelo sunce = new NebeskoTelo("sunce", TimeUnit.SECONDS, 10, Msun, 10, -1, Msun);
-            NebeskoTelo zemlja = new NebeskoTelo("zemlja", TimeUnit.SECONDS, 10, Mzem, 1, 1, Msun);
+            NebeskoTelo sunce = new NebeskoTelo("sunce", TimeUnit.SECONDS, 10, pozicijaSunca, 10, -1, pozicijaSunca);
+            NebeskoTelo zemlja = new NebeskoTelo("zemlja", TimeUnit.SECONDS, 10, pozicijaZemlje, 1, 1, pozicijaSunca);
             // The moon orbits the earth's start position until the first earth output gives it the
             // current position.
-            NebeskoTelo mesec = new NebeskoTelo("mesec", TimeUnit.SECONDS, 1, Mmese,0.3,0.3,Mzem);
+            NebeskoTelo mesec = new NebeskoTelo("mesec", TimeUnit.SECONDS, 1, pozicijaMeseca,0.3,0.3,pozicijaZemlje);
 
             //postavljanje ulaznog porta za podatke pocetnog stanja komete
             input = (InputPort)AddIP("input");
