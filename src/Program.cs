@@ -24,7 +24,7 @@ namespace SimulacijeVezbe
         /// </summary>
         static PortValue InputFunction(Devs model)
         {
-            Sistem cast = (Sistem)model;            //cast na odredjeni model sistema
+            Sistem sistem = (Sistem)model;            //cast na odredjeni model sistema
 
             //procitaj prvi karakter
             string linija = Console.ReadLine();
@@ -47,7 +47,7 @@ namespace SimulacijeVezbe
                 lst.Add(new Vector2D(vx, vy));    //pocetna brzina
 
                 //vrati struct sa informacijama za pocetne parametre
-                return new PortValue(cast.input, lst);
+                return new PortValue(sistem.input, lst);
 
             }
             else
