@@ -31,7 +31,7 @@ namespace SimulacijeVezbe
         /// True means inactive, either not yet launched or already collided. While true, tau
         /// returns MaxValue and sudar reports nothing.
         /// </summary>
-        private bool flag;
+        private bool neaktivna;
         /// <summary>
         /// Queued outputs. tau returns 0 while it is non-empty, so each queued value goes out in
         /// its own delta_y before the next move.
@@ -54,7 +54,7 @@ namespace SimulacijeVezbe
 
             // Starts inactive, so the planet positions arriving before launch cannot trigger
             // collision checks against an unset comet position.
-            flag = true;
+            neaktivna = true;
             this.eps = eps;
 
             //DEFINISEMO PORTOVE
@@ -83,7 +83,7 @@ namespace SimulacijeVezbe
                 this.brzina = t[1];
 
                 //aktiviraj telo
-                this.flag = false;
+                this.neaktivna = false;
                 return true;
             }
             //Ulazne informacije
@@ -95,10 +95,10 @@ namespace SimulacijeVezbe
                 //proveravamo sudare
                 if (sudar())
                 {
-                    // sudar already set flag and queued the message, so this assignment only
+                    // sudar already set neaktivna and queued the message, so this assignment only
                     // repeats it. Returning true makes the engine reschedule so the queued message
                     // is sent.
-                    flag = true;
+                    neaktivna = true;
                     return true;
                 }
 
@@ -114,7 +114,7 @@ namespace SimulacijeVezbe
                 //proveravamo sudare
                 if (sudar())
                 {
-                    flag = true;
+                    neaktivna = true;
                     return true;
                 }
 
@@ -128,7 +128,7 @@ namespace SimulacijeVezbe
                 //proveravamo sudare
                 if (sudar())
                 {
-                    flag = true;
+                    neaktivna = true;
                     return true;
                 }
 
@@ -163,7 +163,7 @@ namespace SimulacijeVezbe
                 buffer.Add(new PortValue(output_pozicija, pozicija));
 
                 //proveri da li je doslo do sudara
-                if (!flag)
+                if (!neaktivna)
                     sudar();
             }
         }
@@ -180,7 +180,7 @@ namespace SimulacijeVezbe
         {
             if (buffer.Count > 0)
                 return 0;           //posalji podatke o stanju
-            else if (flag)                          //ako je doslo do sudara
+            else if (neaktivna)                          //ako je doslo do sudara
                 return double.MaxValue;
             else
                 return eps / brzina.Intensity();                 //sracunaj novu vrednost isceka kako bi se pozvao delta_y
@@ -193,23 +193,23 @@ namespace SimulacijeVezbe
         private bool sudar()
         {
             //provera da li je doslo do sudara
-            if (flag)
+            if (neaktivna)
                 return false;
 
             //proveravamo da li je doslo do sudara sa mesecom, suncem ili zemljom
             if ((pozicija - mesec.pozicija).Intensity() <= mesec.R)
             {
-                flag = true;
+                neaktivna = true;
                 buffer.Add(new PortValue(output_sudar, "Doslo je do sudara sa mesecom"));
                 return true;
             } else if ((pozicija - sunce.pozicija).Intensity() <= sunce.R)
             {
-                flag = true;
+                neaktivna = true;
                 buffer.Add(new PortValue(output_sudar, "Doslo je do sudara sa suncem"));
                 return true;
             } else if ((pozicija - zemlja.pozicija).Intensity() <= zemlja.R)
             {
-                flag = true;
+                neaktivna = true;
                 buffer.Add(new PortValue(output_sudar, "Doslo je do sudara sa zemljom"));
                 return true;
             }
