@@ -31,7 +31,7 @@ namespace SimulacijeVezbe
         private bool grejalica;
         private double temperatura;
 
-        private bool flag;              //da li ima promena stanja
+        private bool promena;              //da li ima promena stanja
 
         /// <summary>
         /// Holds a leading comma plus the message, so the line gets one extra column only on the
@@ -66,28 +66,28 @@ namespace SimulacijeVezbe
             {
                 mesec = (Vector2D)x.value;
 
-                flag = true;            //javi da je stanje promenjeno
+                promena = true;            //javi da je stanje promenjeno
                 return true;                
             }
             else if (x.port == input_kometa)
             {
                 kometa = (Vector2D)x.value;
 
-                flag = true;            //javi da je stanje promenjeno
+                promena = true;            //javi da je stanje promenjeno
                 return true;
             }
             else if (x.port == input_sunce)
             {
                 sunce = (Vector2D)x.value;
 
-                flag = true;            //javi da je stanje promenjeno
+                promena = true;            //javi da je stanje promenjeno
                 return true;
             }
             else if (x.port == input_zemlja)
             {
                 zemlja = (Vector2D)x.value;
 
-                flag = true;            //javi da je stanje promenjeno
+                promena = true;            //javi da je stanje promenjeno
                 return true;
             }
             //detekcija
@@ -100,7 +100,7 @@ namespace SimulacijeVezbe
                 kometa.Y = 0;
 
 
-                flag = true;            //javi da je stanje promenjeno
+                promena = true;            //javi da je stanje promenjeno
                 return true;
             }
 
@@ -131,7 +131,7 @@ namespace SimulacijeVezbe
             // stopped abruptly.
             writer.Flush();
             //javi da nema promena
-            flag = false;
+            promena = false;
             // The message is cleared after one row so it does not appear on later rows.
             sudarTekst = "";
 
@@ -143,7 +143,7 @@ namespace SimulacijeVezbe
         /// </summary>
         public override void init()
         {
-            flag = false;
+            promena = false;
 
 
 
@@ -161,7 +161,7 @@ namespace SimulacijeVezbe
         public override double tau()
         {
             //nema promena stanja ne rade nista
-            if (!flag)
+            if (!promena)
                 return Double.MaxValue;
             else
                 return 0;
